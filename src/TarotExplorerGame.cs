@@ -11,7 +11,6 @@ using TarotExplorer.Entities.Models;
 using TarotExplorer.Utils.Inputs;
 using TarotExplorer.Entities.Helpers;
 using TarotExplorer.Configuration;
-using TarotExplorer.Entities.Displays.Meshes;
 using TarotExplorer.Utils.Sound;
 
 namespace TarotExplorer
