@@ -2,6 +2,7 @@
 // blank placeholder that carries its asset name.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
@@ -17,7 +18,8 @@ namespace Microsoft.Xna.Framework.Content
         public string RootDirectory { get; set; }
 
         /// <summary>
-        /// Gives each asset once; safe to call from a loading thread.
+        /// Gives each asset once; safe to call from a loading thread. A first load takes a moment,
+        /// as reading the asset from disk would, so a loading thread runs alongside the frames.
         /// </summary>
         public T Load<T>(string assetName)
         {
@@ -26,6 +28,7 @@ namespace Microsoft.Xna.Framework.Content
                 object asset;
                 if (!assets.TryGetValue(assetName, out asset))
                 {
+                    Thread.Sleep(2);
                     asset = Create(typeof(T), assetName);
                     assets.Add(assetName, asset);
                 }
