@@ -5,6 +5,19 @@ namespace TarotExplorer.Entities
 {
     public class CardInfo
     {
+        /// <summary>
+        /// The values of a card's type in cards.xml; the suits take 0 to 3 in the order
+        /// ReadingInformation loads their logos.
+        /// </summary>
+        public enum CardType
+        {
+            Cups = 0,
+            Pentacles = 1,
+            Swords = 2,
+            Wands = 3,
+            MajorArcana = 4
+        }
+
         public String Name { get; set; }
 
         public String Title { get; set; }

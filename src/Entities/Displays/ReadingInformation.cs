@@ -156,7 +156,7 @@ namespace TarotExplorer.Entities.Displays
                     arrowDown.Draw(spriteBatch, new Point(position.X + 488, position.Y + 500));
                 }
 
-                if (info.SelectedCards[currentPosition].Type == CardInfo.CardType.MajorArcana)
+                if (info.SelectedCards[currentPosition].Type == (int)CardInfo.CardType.MajorArcana)
                 {
                     majorArcanaLogo.Draw(spriteBatch, majorArcanaLogoAnimation);
                 }
