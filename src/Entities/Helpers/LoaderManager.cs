@@ -40,6 +40,28 @@ namespace TarotExplorer.Entities.Helpers
         }
 
         /// <summary>
+        /// Title and text of each position of a spread, in the order of its spots.
+        /// </summary>
+        public static List<PositionMeaningInfo> LoadPositionMeanings(String spreadName)
+        {
+            XmlDocument info = new XmlDocument();
+            info.Load("Config\\layouts.xml");
+
+            XmlNodeList spots = info.SelectNodes("root/spread[@name='" + spreadName + "']/spot");
+
+            List<PositionMeaningInfo> ret = new List<PositionMeaningInfo>();
+            foreach (XmlNode node in spots)
+            {
+                PositionMeaningInfo position = new PositionMeaningInfo();
+                position.Title = node.Attributes["title"].Value;
+                position.Text = node.InnerText;
+                ret.Add(position);
+            }
+
+            return ret;
+        }
+
+        /// <summary>
         /// Index follows document order: the first spread is 0, the second 1, and so on.
         /// </summary>
         public static List<SpreadInfo> LoadSpreads()
