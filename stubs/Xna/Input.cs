@@ -23,7 +23,7 @@ namespace Microsoft.Xna.Framework.Input
     }
 
     /// <summary>
-    /// What is down in each frame: a press is down for one frame, then up for one.
+    /// What is down in each frame: a press is down for its frames, then up for one.
     /// </summary>
     internal class Presses<T>
     {
@@ -34,11 +34,14 @@ namespace Microsoft.Xna.Framework.Input
 
         internal T Current { get; private set; }
 
-        internal void Press(T down)
+        internal void Press(T down, int downFrames)
         {
             lock (frames)
             {
-                frames.Enqueue(down);
+                for (int i = 0; i < downFrames; i++)
+                {
+                    frames.Enqueue(down);
+                }
                 frames.Enqueue(none);
             }
         }
@@ -69,7 +72,9 @@ namespace Microsoft.Xna.Framework.Input
 
         public static KeyboardState GetState() { return new KeyboardState(presses.Current); }
 
-        internal static void Press(params Keys[] keys) { presses.Press(keys); }
+        internal static void Press(params Keys[] keys) { presses.Press(keys, 1); }
+
+        internal static void Hold(int frames, params Keys[] keys) { presses.Press(keys, frames); }
 
         internal static void NextFrame()
         {
@@ -111,7 +116,7 @@ namespace Microsoft.Xna.Framework.Input
 
         public static void SetVibration(PlayerIndex playerIndex, float leftMotor, float rightMotor) { }
 
-        internal static void Press(PlayerIndex playerIndex, Buttons buttons) { pads[(int)playerIndex].Press(buttons); }
+        internal static void Press(PlayerIndex playerIndex, Buttons buttons) { pads[(int)playerIndex].Press(buttons, 1); }
 
         internal static void NextFrame()
         {
