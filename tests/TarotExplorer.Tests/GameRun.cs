@@ -100,6 +100,7 @@ namespace TarotExplorer.Tests
                 ScreenManager.Add(new Ending());
                 Game.Tick();
             }
+            Assert.True(Field<Thread>(Game, "musicThread").Join(5000), "the music thread outlived the game");
             Game.Dispose();
             Console.SetOut(console);
         }

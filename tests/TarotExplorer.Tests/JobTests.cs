@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -91,7 +90,6 @@ namespace TarotExplorer.Tests
                 Assert.Equal("graphics/full_version_screen", run.Frame);
                 run.Seconds(1);
                 Assert.Null(ScreenManager.Top);
-                Assert.True(run.Field<Thread>(run.Game, "musicThread").Join(5000));
                 Assert.Equal(MediaState.Stopped, MediaPlayer.State);
             }
         }
@@ -112,7 +110,6 @@ namespace TarotExplorer.Tests
                     Guide.IsTrialMode = true;
                 }
                 Assert.Null(ScreenManager.Top);
-                Assert.True(run.Field<Thread>(run.Game, "musicThread").Join(5000));
             }
         }
 
