@@ -39,7 +39,7 @@ namespace Microsoft.Xna.Framework.Content
         private static object Create(Type type, string name)
         {
             if (type == typeof(Texture2D)) return new Texture2D(name, TextureSize, TextureSize);
-            if (type == typeof(SpriteFont)) return new SpriteFont(name);
+            if (type == typeof(SpriteFont)) return new SpriteFont();
             if (type == typeof(Model)) return new Model();
             if (type == typeof(SoundEffect)) return new SoundEffect(name);
             if (type == typeof(Song)) return new Song(name);

@@ -13,20 +13,17 @@ namespace Microsoft.Xna.Framework
 {
     public class GameTime
     {
-        internal GameTime(TimeSpan total, TimeSpan elapsed)
+        internal GameTime(TimeSpan elapsed)
         {
-            TotalGameTime = total;
             ElapsedGameTime = elapsed;
         }
 
-        public TimeSpan TotalGameTime { get; private set; }
         public TimeSpan ElapsedGameTime { get; private set; }
     }
 
     public class GameComponent
     {
-        public GameComponent(Game game) { Game = game; }
-        public Game Game { get; private set; }
+        public GameComponent(Game game) { }
     }
 
     public class GameComponentCollection : Collection<GameComponent> { }
@@ -36,7 +33,6 @@ namespace Microsoft.Xna.Framework
         internal GraphicsDeviceManager graphics;
         private bool exiting;
         private Stopwatch clock;
-        private TimeSpan total;
         private TimeSpan lastTick;
 
         public Game()
@@ -92,10 +88,9 @@ namespace Microsoft.Xna.Framework
             TimeSpan now = clock.Elapsed;
             TimeSpan elapsed = IsFixedTimeStep ? TargetElapsedTime : now - lastTick;
             lastTick = now;
-            total += elapsed;
             Keyboard.NextFrame();
             GamePad.NextFrame();
-            GameTime time = new GameTime(total, elapsed);
+            GameTime time = new GameTime(elapsed);
             Update(time);
             if (exiting)
             {

@@ -199,9 +199,7 @@ namespace Microsoft.Xna.Framework.Graphics
         internal const int CharWidth = 10;
         internal const int LineSpacing = 20;
 
-        internal SpriteFont(string name) { Name = name; }
-
-        internal string Name { get; private set; }
+        internal SpriteFont() { }
 
         public Vector2 MeasureString(string text)
         {

@@ -85,7 +85,6 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return From(a.N + b.N); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return From(a.N - b.N); }
-        public override string ToString() { return "{X:" + X + " Y:" + Y + " Z:" + Z + "}"; }
     }
 
     public struct Quaternion
@@ -127,12 +126,10 @@ namespace Microsoft.Xna.Framework
     {
         public Vector3 Center;
         public float Radius;
-        public BoundingSphere(Vector3 center, float radius) { Center = center; Radius = radius; }
     }
 
     public class BoundingFrustum
     {
-        public BoundingFrustum(Matrix value) { Matrix = value; }
-        public Matrix Matrix { get; private set; }
+        public BoundingFrustum(Matrix value) { }
     }
 }

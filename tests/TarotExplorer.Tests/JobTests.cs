@@ -298,7 +298,9 @@ namespace TarotExplorer.Tests
                     Assert.Equal(before.Y + moves[i][1], camera.Position.Y, 4);
                     Assert.Equal(before.Z + moves[i][2], camera.Position.Z, 4);
                     Vector3 expected = i < 4 ? camera.Position + new Vector3(0, -90, 100) : target;
-                    Assert.Equal(expected.ToString(), camera.Target.ToString());
+                    Assert.Equal(expected.X, camera.Target.X, 4);
+                    Assert.Equal(expected.Y, camera.Target.Y, 4);
+                    Assert.Equal(expected.Z, camera.Target.Z, 4);
                 }
             }
         }
