@@ -109,9 +109,10 @@ namespace TarotExplorer
 
             SoundManager.Content = Content;
             MusicManager.Content = this.Content;
-            // The thread is not a background thread and loops forever, so it has to be aborted
-            // before Exit or the process stays alive.
+            // The thread loops forever; as a background thread it does not keep the process alive
+            // when the window is closed, and the quit aborts it before Exit.
             musicThread = new Thread(new ThreadStart(MusicLoop));
+            musicThread.IsBackground = true;
             musicThread.Start();
         }
 

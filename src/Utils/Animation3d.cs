@@ -114,6 +114,7 @@ namespace TarotExplorer.Utils
                     // Time left over past the transition is dropped, so a long frame does not
                     // carry into the next keyframe.
                     currentKeyframeElapsedMilliseconds = 0;
+                    needUpdate = false;
 
                     if (currentKeyframe < keyframes.Count - 1 || Loop)
                     {

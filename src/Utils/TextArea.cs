@@ -79,6 +79,7 @@ namespace TarotExplorer.Utils
         {
             this.texts.Clear();
             totalHeight = 0;
+            scrollerPosition = 0;
         }
 
         public void Draw(SpriteBatch spriteBatch)

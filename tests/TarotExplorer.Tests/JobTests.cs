@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -95,7 +96,7 @@ namespace TarotExplorer.Tests
         }
 
         [Fact]
-        public void QuitWithTheFullVersionEndsAtOnce()
+        public void QuitWithTheFullVersionOrTheCloseButtonEndsAtOnce()
         {
             using (GameRun run = new GameRun())
             {
@@ -110,6 +111,15 @@ namespace TarotExplorer.Tests
                     Guide.IsTrialMode = true;
                 }
                 Assert.Null(ScreenManager.Top);
+            }
+            using (GameRun run = new GameRun())
+            {
+                // The window's close button ends the game loop with no quit popup.
+                run.Game.Exit();
+                Thread music = run.Field<Thread>(run.Game, "musicThread");
+                Assert.False(music.IsAlive && !music.IsBackground, "the music thread keeps the closed game's process alive");
+                music.Abort();
+                ScreenManager.RemoveAll();
             }
         }
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Xml;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -78,6 +80,8 @@ namespace TarotExplorer.Tests
                 Assert.Equal(expected.Y, actual.Y, 4);
                 Assert.Equal(expected.Z, actual.Z, 4);
             }
+            // A point straight up from the origin, short of length 1, lies at +90 degrees.
+            Assert.Equal(MathHelper.PiOver2, QuaternionHelper.ArcTanAngle(0, 0.8f));
         }
 
         [Fact]
@@ -151,6 +155,27 @@ namespace TarotExplorer.Tests
                 Assert.Equal(spots.Count, positions.Count);
                 Assert.All(positions, position => Assert.False(string.IsNullOrWhiteSpace(position.Title) || string.IsNullOrWhiteSpace(position.Text)));
             }
+
+            // A layout with decimals reads the same where the comma is the decimal separator.
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(folder, "Config"));
+            File.WriteAllText(Path.Combine(folder, "Config", "layouts.xml"),
+                "<root><spread name=\"S\" x=\"0.5\" y=\"0\" z=\"0\"><spot x=\"1.5\" y=\"0\" z=\"-2.25\" rotY=\"90\" title=\"T\">t</spot></spread></root>");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Directory.SetCurrentDirectory(folder);
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                SpotInfo spot = LoaderManager.LoadSpotsLayout("S").Single();
+                Assert.Equal(new[] { 1.5f, 0, -2.25f, 90 }, new[] { spot.X, spot.Y, spot.Z, spot.RotY });
+                Assert.Equal(0.5f, LoaderManager.LoadPositionLayout("S").X);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
@@ -204,6 +229,17 @@ namespace TarotExplorer.Tests
             animation.Update(Time(1));
             Assert.True(animation.IsStopped());
             Assert.Equal(1, finished);
+
+            // On the update that reaches the next keyframe, that keyframe holds its own pose.
+            animation = new Animation3d();
+            animation.Type = Animation3d.AnimationType.Normal;
+            for (int x = 0; x <= 20; x += 10)
+            {
+                animation.AddKeyFrame(new KeyFrame3d(new Transformation3d(new Vector3(x, 0, 0), Vector3.Zero, new Vector3(1)), 100, 100));
+            }
+            animation.Play();
+            animation.Update(Time(210));
+            Assert.Equal(10f, animation.GetTransformation().Translate.X);
         }
 
         [Fact]
@@ -216,8 +252,10 @@ namespace TarotExplorer.Tests
             Assert.Equal(30, area.ScrollerPosition);
             area.ScrollerPosition = -5;
             Assert.Equal(0, area.ScrollerPosition);
+            area.ScrollerPosition = 30;
             area.ClearText();
             area.AddText(Font(), "short", Color.White);
+            Assert.Equal(0, area.ScrollerPosition);
             area.ScrollerPosition = 5;
             Assert.Equal(0, area.ScrollerPosition);
         }

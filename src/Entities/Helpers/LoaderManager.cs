@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 using Microsoft.Xna.Framework;
@@ -27,10 +28,10 @@ namespace TarotExplorer.Entities.Helpers
             foreach (XmlNode node in spots)
             {
                 spot = new SpotInfo(
-                    float.Parse(node.Attributes["x"].Value),
-                    float.Parse(node.Attributes["y"].Value),
-                    float.Parse(node.Attributes["z"].Value),
-                    float.Parse(node.Attributes["rotY"].Value)
+                    float.Parse(node.Attributes["x"].Value, CultureInfo.InvariantCulture),
+                    float.Parse(node.Attributes["y"].Value, CultureInfo.InvariantCulture),
+                    float.Parse(node.Attributes["z"].Value, CultureInfo.InvariantCulture),
+                    float.Parse(node.Attributes["rotY"].Value, CultureInfo.InvariantCulture)
                     );
 
                 ret.Add(spot);
@@ -102,9 +103,9 @@ namespace TarotExplorer.Entities.Helpers
             XmlNode node = info.SelectSingleNode("root/spread[@name='" + spreadName + "']");
 
             Vector3 pos = new Vector3{
-                X = float.Parse(node.Attributes["x"].Value),
-                Y = float.Parse(node.Attributes["y"].Value),
-                Z = float.Parse(node.Attributes["z"].Value),
+                X = float.Parse(node.Attributes["x"].Value, CultureInfo.InvariantCulture),
+                Y = float.Parse(node.Attributes["y"].Value, CultureInfo.InvariantCulture),
+                Z = float.Parse(node.Attributes["z"].Value, CultureInfo.InvariantCulture),
             };
 
             return pos;

@@ -12,11 +12,11 @@ namespace TarotExplorer.Entities.Helpers
         /// </summary>
         public static float ArcTanAngle(float X, float Y)
         {
-            // With X at zero the result depends only on Y: exactly 1 gives +Pi/2, and any other Y,
-            // including 0, gives -Pi/2.
+            // With X at zero the result depends only on the sign of Y: a positive Y gives +Pi/2,
+            // and any other Y, including 0, gives -Pi/2.
             if (X == 0)  // special cases
             {
-                if (Y == 1)
+                if (Y > 0)
                     return (float)MathHelper.PiOver2;
                 else
                     return -(float)MathHelper.PiOver2;
