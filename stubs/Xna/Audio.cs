@@ -115,5 +115,7 @@ namespace Microsoft.Xna.Framework.Audio
         public void Play() { effect.Play(); }
 
         public void Stop() { }
+
+        public void Dispose() { }
     }
 }

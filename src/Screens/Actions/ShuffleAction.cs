@@ -96,9 +96,9 @@ namespace TarotExplorer.Screens.Actions
             }
             if (!popUpDropCard.IsShowing)
             {
-                // Input is only taken once the first card's animation has stopped, so a new
-                // shuffle can't start while one is still running.
-                if (cards[0].Animation == null || cards[0].Animation.IsStopped())
+                // Input is only taken once the first card's animation has stopped and the shuffle
+                // thread has ended, so a new shuffle can't start while one is still running.
+                if ((cards[0].Animation == null || cards[0].Animation.IsStopped()) && (thread == null || !thread.IsAlive))
                 {
                     if (KeyboardInput.IsKeyPressed(Keys.Enter) || GamePadInput.IsButtonPressed(Buttons.A))
                     {

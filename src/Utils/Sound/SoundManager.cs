@@ -70,6 +70,7 @@ namespace TarotExplorer.Utils.Sound
             if (instances.ContainsKey(assetName))
             {
                 instances[assetName].Stop();
+                instances[assetName].Dispose();
                 instances.Remove(assetName);
             }
         }
@@ -79,6 +80,7 @@ namespace TarotExplorer.Utils.Sound
             foreach (SoundEffectInstance instance in instances.Values)
             {
                 instance.Stop();
+                instance.Dispose();
             }
             instances.Clear();
         }
