@@ -192,7 +192,7 @@ namespace TarotExplorer.Tests
                 {
                     var before = info.CardsToSelect;
                     run.Press(Keys.Space);
-                    run.Until(() => info.CardsToSelect != before && info.CardsToSelect.Count == 78);
+                    run.Until(() => info.CardsToSelect != before && info.CardsToSelect.Count == 78 && !run.Field<Thread>(Step(run), "thread").IsAlive);
                     run.Seconds(2.5);
                     Assert.Equal(78, info.CardsToSelect.Select(card => card.Name).Distinct().Count());
                     Assert.False(before.SequenceEqual(info.CardsToSelect));
