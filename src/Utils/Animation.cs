@@ -142,7 +142,7 @@ namespace TarotExplorer.Utils
         /// <param name="gameTime">Simulation time</param>
         public virtual void Update(GameTime gameTime)
         {
-            if (playing == true)
+            if (playing)
             {
                 // update the instance variables
                 elapsedMilliseconds += gameTime.ElapsedGameTime.TotalMilliseconds;
@@ -158,7 +158,7 @@ namespace TarotExplorer.Utils
                     if (elapsedMilliseconds <= totalMilliseconds + frames[i].Milliseconds)
                     {
                         // this frame
-                        currentAmount = Convert.ToSingle((double)(elapsedMilliseconds - totalMilliseconds) / frames[i].Milliseconds);
+                        currentAmount = Convert.ToSingle((elapsedMilliseconds - totalMilliseconds) / frames[i].Milliseconds);
 
                         // Returning here skips the loop and finish handling while time still falls
                         // inside a frame.
@@ -173,7 +173,7 @@ namespace TarotExplorer.Utils
                 }
 
                 // exceeded last frame, check for looping
-                if (Loop == true)
+                if (Loop)
                 {
                     // reset animation
                     currentFrame = 0;

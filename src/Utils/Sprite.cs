@@ -67,24 +67,24 @@ namespace TarotExplorer.Utils
         {
             // Center is the origin in source-texture pixels, so position marks where that point
             // lands; rotation turns around it.
-            spriteBatch.Draw(texture, new Rectangle(position.X, position.Y, source.Width, source.Height), source, color, 0, new Vector2((float)Center.X, (float)Center.Y), SpriteEffects.None, 0);
+            spriteBatch.Draw(texture, new Rectangle(position.X, position.Y, source.Width, source.Height), source, color, 0, new Vector2(Center.X, Center.Y), SpriteEffects.None, 0);
         }
 
         public void Draw(SpriteBatch spriteBatch, Point position, float rotation)
         {
             // Rotation is taken in degrees and converted to radians here.
-            spriteBatch.Draw(texture, new Rectangle(position.X, position.Y, source.Width, source.Height), source, color, MathHelper.ToRadians(rotation), new Vector2((float)Center.X, (float)Center.Y), SpriteEffects.None, 0);
+            spriteBatch.Draw(texture, new Rectangle(position.X, position.Y, source.Width, source.Height), source, color, MathHelper.ToRadians(rotation), new Vector2(Center.X, Center.Y), SpriteEffects.None, 0);
         }
 
         public void Draw(SpriteBatch spriteBatch, Point position, float rotation, float scale)
         {
-            spriteBatch.Draw(texture, new Vector2((float)position.X, (float)position.Y), source, color, MathHelper.ToRadians(rotation), new Vector2((float)Center.X, (float)Center.Y), scale, SpriteEffects.None, 0);
+            spriteBatch.Draw(texture, new Vector2(position.X, position.Y), source, color, MathHelper.ToRadians(rotation), new Vector2(Center.X, Center.Y), scale, SpriteEffects.None, 0);
         }
 
         public void Draw(SpriteBatch spriteBatch, Point position, float rotation, float scale, byte alpha)
         {
             // Keeps the tint's RGB but replaces its alpha, so a fade never changes the hue.
-            spriteBatch.Draw(texture, new Vector2((float)position.X, (float)position.Y), source, new Color(color.R, color.G, color.B, alpha), MathHelper.ToRadians(rotation), new Vector2((float)Center.X, (float)Center.Y), scale, SpriteEffects.None, 0);
+            spriteBatch.Draw(texture, new Vector2(position.X, position.Y), source, new Color(color.R, color.G, color.B, alpha), MathHelper.ToRadians(rotation), new Vector2(Center.X, Center.Y), scale, SpriteEffects.None, 0);
         }
 
         public void Draw(SpriteBatch spriteBatch, MotionAnimation animation)

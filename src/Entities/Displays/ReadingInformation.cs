@@ -164,7 +164,7 @@ namespace TarotExplorer.Entities.Displays
                 {
                     // Indexes the suit logo by the card type's value; this assumes the minor suits
                     // map to 0..3 in the order loaded in LoadContent.
-                    minorArcanaLogos[(int)info.SelectedCards[currentPosition].Type].Draw(spriteBatch, new Point(765, 314));
+                    minorArcanaLogos[info.SelectedCards[currentPosition].Type].Draw(spriteBatch, new Point(765, 314));
                 }
             }
 

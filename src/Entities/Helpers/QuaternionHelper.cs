@@ -17,9 +17,9 @@ namespace TarotExplorer.Entities.Helpers
             if (X == 0)  // special cases
             {
                 if (Y > 0)
-                    return (float)MathHelper.PiOver2;
+                    return MathHelper.PiOver2;
                 else
-                    return -(float)MathHelper.PiOver2;
+                    return -MathHelper.PiOver2;
             }
             else
                 if (X > 0)               // quadrants 1 and 4

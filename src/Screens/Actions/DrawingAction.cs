@@ -281,7 +281,7 @@ namespace TarotExplorer.Screens.Actions
                 card.LoadContent(content);
                 card.Transformation.Translate =
                     new Vector3((float)(rayon * Math.Cos(angle)) - 1.2f,
-                        (float)(i / 600f) - 10f,
+                        i / 600f - 10f,
                         (float)(rayon * Math.Sin(angle)) - (float)rayon + 7.7f);
                 card.Transformation.Rotate =
                     new Vector3(0,

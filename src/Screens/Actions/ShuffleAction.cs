@@ -145,7 +145,7 @@ namespace TarotExplorer.Screens.Actions
             for (int i = 0; i < GameConfiguration.maxCards; ++i)
             {
                 int pos = random.Next(0, cardInfos.Count);
-                bool isInverted = random.Next(0, 2) == 0 ? false : true;
+                bool isInverted = random.Next(0, 2) != 0;
                 // The inversion flag is set on the shared CardInfo object, so it lasts until the
                 // next shuffle sets it again.
                 cardInfos[pos].IsInverted = isInverted;
@@ -179,7 +179,7 @@ namespace TarotExplorer.Screens.Actions
         private void Animation_Finished()
         {
             // About a 1 in 10 chance per shuffle.
-            bool showPopUp = random.Next(0, 10) == 0 ? true : false;
+            bool showPopUp = random.Next(0, 10) == 0;
             if(showPopUp)
             {
                 int randomCard = random.Next(0, GameConfiguration.maxCards);
