@@ -96,7 +96,6 @@ namespace TarotExplorer.Screens
         /// </summary>
         internal static void AddAndRemove(IScreen screen)
         {
-            IScreen lastScreen = ScreenManager.Top;
             Add(screen);
             screens.RemoveAt(screens.Count - 2);
         }

@@ -149,8 +149,7 @@ namespace TarotExplorer.Entities.Cameras
         internal Vector3 GetPosition(Vector3 translate)
         {
             // The result keeps Z as depth, and X and Y are screen pixels of the current viewport.
-            Vector3 pos = Entities.Helpers.ViewportManager.GetViewport().Project(translate, this.Projection, this.View, Matrix.Identity);
-            return pos;
+            return Entities.Helpers.ViewportManager.GetViewport().Project(translate, this.Projection, this.View, Matrix.Identity);
         }
         #endregion
     }

@@ -102,13 +102,11 @@ namespace TarotExplorer.Entities.Helpers
 
             XmlNode node = info.SelectSingleNode("root/spread[@name='" + spreadName + "']");
 
-            Vector3 pos = new Vector3{
+            return new Vector3{
                 X = float.Parse(node.Attributes["x"].Value, CultureInfo.InvariantCulture),
                 Y = float.Parse(node.Attributes["y"].Value, CultureInfo.InvariantCulture),
                 Z = float.Parse(node.Attributes["z"].Value, CultureInfo.InvariantCulture),
             };
-
-            return pos;
         }
     }
 }

@@ -62,14 +62,10 @@ namespace TarotExplorer.Entities.Helpers
         public static Vector3 QuaternionToEuler(Quaternion rotation)
         {
 
-            Vector3 result = new Vector3();
-
-            Vector3 rot = new Vector3();
-
             Vector3 forward = Vector3.Transform(Vector3.Forward, rotation);
             Vector3 up = Vector3.Transform(Vector3.Up, rotation);
 
-            rot = AngleTo(Vector3.Zero, forward);
+            Vector3 rot = AngleTo(Vector3.Zero, forward);
 
             // Pointing straight up or down makes yaw and roll inseparable, so yaw is taken from
             // the Up vector and roll is set to zero.
@@ -98,9 +94,7 @@ namespace TarotExplorer.Entities.Helpers
                 rot.Z = ArcTanAngle(up.Y, -up.X);
             }
 
-            result = rot;
-
-            return result;
+            return rot;
         }
     }
 }
