@@ -2,6 +2,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
 using TarotExplorer.Utils;
+using TarotExplorer.Configuration;
 using System.Threading;
 
 namespace TarotExplorer.Screens
@@ -34,7 +35,7 @@ namespace TarotExplorer.Screens
         public void LoadingMethod()
         {
             // Loads cards numbered 1 to 78, with one image and one model texture for each.
-            for (int i = 1; i <= 78; i++)
+            for (int i = 1; i <= GameConfiguration.maxCards; i++)
             {
                 content.Load<Texture2D>("graphics/cards/" + i);
                 content.Load<Texture2D>("models/cards/" + i);

@@ -164,9 +164,9 @@ namespace TarotExplorer.Entities.Actions
         {
             selectorAnimation = new MotionAnimation();
             // Pulses scale 1 to 1.1 and back over 2 seconds, repeating.
-            this.selectorAnimation.Add(new MotionFrame(new TarotExplorer.Utils.Transformation(new Point(0, 0), 0, 1), 1000));
-            this.selectorAnimation.Add(new MotionFrame(new TarotExplorer.Utils.Transformation(new Point(0, 0), 0, 1.1f), 1000));
-            this.selectorAnimation.Add(new MotionFrame(new TarotExplorer.Utils.Transformation(new Point(0, 0), 0, 1), 0));
+            this.selectorAnimation.Add(new MotionFrame(new TarotExplorer.Utils.Transformation(Point.Zero, 0, 1), 1000));
+            this.selectorAnimation.Add(new MotionFrame(new TarotExplorer.Utils.Transformation(Point.Zero, 0, 1.1f), 1000));
+            this.selectorAnimation.Add(new MotionFrame(new TarotExplorer.Utils.Transformation(Point.Zero, 0, 1), 0));
             this.selectorAnimation.Loop = true;
             selectorAnimation.Play();
         }

@@ -75,7 +75,7 @@ namespace TarotExplorer.Entities.Cameras
             SetPerspectiveFov(45.0f, aspectRadio, 1.0f, 1000.0f);
 
 			// setup view defaults
-			SetLookAt(new Vector3(0.0f, 0.0f, 0.0f), Vector3.Forward, Vector3.Up);
+			SetLookAt(Vector3.Zero, Vector3.Forward, Vector3.Up);
 
             // flag both view and projection for update
             needUpdateView = true;

@@ -74,9 +74,9 @@ namespace TarotExplorer.Entities.Displays
             selectorAnimation = new MotionAnimation();
             // Pulses the scale 1.0, then 1.1, then back to 1.0, each step taking one second, and
             // loops.
-            selectorAnimation.Add(new MotionFrame(new Transformation(new Point(0, 0), 0, 1.0f), 1000));
-            selectorAnimation.Add(new MotionFrame(new Transformation(new Point(0, 0), 0, 1.1f), 1000));
-            selectorAnimation.Add(new MotionFrame(new Transformation(new Point(0, 0), 0, 1.0f), 0));
+            selectorAnimation.Add(new MotionFrame(new Transformation(Point.Zero, 0, 1.0f), 1000));
+            selectorAnimation.Add(new MotionFrame(new Transformation(Point.Zero, 0, 1.1f), 1000));
+            selectorAnimation.Add(new MotionFrame(new Transformation(Point.Zero, 0, 1.0f), 0));
             selectorAnimation.Loop = true;
             selectorAnimation.Play();
 

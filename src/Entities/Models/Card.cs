@@ -17,7 +17,7 @@ namespace TarotExplorer.Entities.Models
             // treated as upright.
             ObjectTransformation.Rotate = new Vector3(0, info != null && info.IsInverted ? 0 : 180, 0);
             ObjectTransformation.Scale = new Vector3(.05f);
-            Transformation.Translate = new Vector3(0, 0, 0);
+            Transformation.Translate = Vector3.Zero;
             Info = info;
             LightingEnabled = true;
         }

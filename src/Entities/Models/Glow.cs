@@ -88,10 +88,10 @@ namespace TarotExplorer.Entities.Models
         {
             Visible = true;
             animation = new MotionAnimation();
-            animation.Add(new MotionFrame(new Transformation(new Point(0, 0), 0,1,0), 300));
-            animation.Add(new MotionFrame(new Transformation(new Point(0, 0), 30, 1, 255), 200));
-            animation.Add(new MotionFrame(new Transformation(new Point(0, 0), 50, 1, 255), 300));
-            animation.Add(new MotionFrame(new Transformation(new Point(0, 0), 80, 1, 0), 0));
+            animation.Add(new MotionFrame(new Transformation(Point.Zero, 0,1,0), 300));
+            animation.Add(new MotionFrame(new Transformation(Point.Zero, 30, 1, 255), 200));
+            animation.Add(new MotionFrame(new Transformation(Point.Zero, 50, 1, 255), 300));
+            animation.Add(new MotionFrame(new Transformation(Point.Zero, 80, 1, 0), 0));
             animation.Loop = false;
             // The new animation gets this handler, which turns Visible off once the single play
             // ends.

@@ -17,7 +17,7 @@ namespace TarotExplorer.Entities.Models
         public Spot()
             : base()
         {
-            ObjectTransformation.Rotate = new Vector3(0f);
+            ObjectTransformation.Rotate = Vector3.Zero;
             // The card model is authored large; 0.05 shrinks it to table scale.
             ObjectTransformation.Scale = new Vector3(0.05f);
         }

@@ -285,7 +285,7 @@ namespace TarotExplorer.Screens.Actions
                         (float)(rayon * Math.Sin(angle)) - (float)rayon + 7.7f);
                 card.Transformation.Rotate =
                     new Vector3(0,
-                        -MathHelper.ToDegrees(2.5f * ((float)angle - (float)Math.PI / 2f)),
+                        -MathHelper.ToDegrees(2.5f * ((float)angle - MathHelper.PiOver2)),
                         0);
                 cards.Add(card);
             }
