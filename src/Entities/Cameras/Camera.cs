@@ -66,13 +66,13 @@ namespace TarotExplorer.Entities.Cameras
         /// The field of view is in degrees and is converted to radians only when the projection is
         /// built.
         /// </summary>
-        public Camera(String name, Single aspectRadio)
+        public Camera(String name, Single aspectRatio)
         {
             this.name = name;
             this.canControl = true;
 
 			// setup projection defaults
-            SetPerspectiveFov(45.0f, aspectRadio, 1.0f, 1000.0f);
+            SetPerspectiveFov(45.0f, aspectRatio, 1.0f, 1000.0f);
 
 			// setup view defaults
 			SetLookAt(Vector3.Zero, Vector3.Forward, Vector3.Up);

@@ -9,7 +9,7 @@ namespace TarotExplorer.Entities.Cameras
     {
         #region constructors
 
-        public FreeCamera(String name, Single aspectRadio) : base(name, aspectRadio) { }
+        public FreeCamera(String name, Single aspectRatio) : base(name, aspectRatio) { }
 
         #endregion
 

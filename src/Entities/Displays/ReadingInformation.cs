@@ -269,20 +269,20 @@ namespace TarotExplorer.Entities.Displays
             {
                 card.Animation.AddKeyFrame(new KeyFrame3d(card.Transformation, 0, 800));
 
-                Transformation3d transformation2 = card.Transformation.Clone();
+                Transformation3d final = card.Transformation.Clone();
                 // Inverted cards tilt the other way and also turn 180 about Y.
-                transformation2.Rotate += new Vector3(card.Info.IsInverted ? 52 : -39, card.Info.IsInverted ? 180 : 0, 0);
-                transformation2.Translate += new Vector3(.02f, .12f, -1);
-                card.Animation.AddKeyFrame(new KeyFrame3d(transformation2, 0, 0));
+                final.Rotate += new Vector3(card.Info.IsInverted ? 52 : -39, card.Info.IsInverted ? 180 : 0, 0);
+                final.Translate += new Vector3(.02f, .12f, -1);
+                card.Animation.AddKeyFrame(new KeyFrame3d(final, 0, 0));
             }
             else
             {
                 card.Animation.AddKeyFrame(new KeyFrame3d(card.Transformation, 0, 800));
 
-                Transformation3d transformation2 = card.Transformation.Clone();
-                transformation2.Rotate += new Vector3(card.Info.IsInverted ? -52 : 39, card.Info.IsInverted ? 180 : 0, 0);
-                transformation2.Translate += new Vector3(-.02f, -.12f, 1);
-                card.Animation.AddKeyFrame(new KeyFrame3d(transformation2, 0, 0));
+                Transformation3d final = card.Transformation.Clone();
+                final.Rotate += new Vector3(card.Info.IsInverted ? -52 : 39, card.Info.IsInverted ? 180 : 0, 0);
+                final.Translate += new Vector3(-.02f, -.12f, 1);
+                card.Animation.AddKeyFrame(new KeyFrame3d(final, 0, 0));
             }
 
             card.Animation.Loop = false;

@@ -160,14 +160,14 @@ namespace TarotExplorer.Screens.Actions
             {
                 cards[i].Animation = new Animation3d();
                 cards[i].Animation.AddKeyFrame(new KeyFrame3d(cards[i].Transformation, 400, 800));
-                Transformation3d trans = cards[i].Transformation.Clone();
+                Transformation3d moved = cards[i].Transformation.Clone();
                 // Each card moves -8..7 units in X and -2..1 in Y, then goes back to its stored
                 // position in the last key frame.
-                trans.Translate += new Vector3(-8 + random.Next(0, 16), -2 + random.Next(0, 4), 0);
-                cards[i].Animation.AddKeyFrame(new KeyFrame3d(trans, 0, 800));
-                Transformation3d trans1 = cards[i].Transformation.Clone();
-                trans1.Translate = new Vector3(cards[i].Transformation.Translate.X, cards[i].Transformation.Translate.Y, cards[i].Transformation.Translate.Z);
-                cards[i].Animation.AddKeyFrame(new KeyFrame3d(trans1, 0, 0));
+                moved.Translate += new Vector3(-8 + random.Next(0, 16), -2 + random.Next(0, 4), 0);
+                cards[i].Animation.AddKeyFrame(new KeyFrame3d(moved, 0, 800));
+                Transformation3d back = cards[i].Transformation.Clone();
+                back.Translate = new Vector3(cards[i].Transformation.Translate.X, cards[i].Transformation.Translate.Y, cards[i].Transformation.Translate.Z);
+                cards[i].Animation.AddKeyFrame(new KeyFrame3d(back, 0, 0));
                 cards[i].Animation.Loop = false;
                 cards[i].Animation.Play();
             }

@@ -12,8 +12,8 @@ namespace TarotExplorer.Utils.Inputs
         /// <summary>
         /// Previous and current state for each of the four player slots, indexed by PlayerIndex.
         /// </summary>
-        private static GamePadState[] lastKeyState = new GamePadState[4];
-        private static GamePadState[] currentKeyState = new GamePadState[4];
+        private static GamePadState[] lastState = new GamePadState[4];
+        private static GamePadState[] currentState = new GamePadState[4];
         private static double elapsedTimeFromCycle = 0;
         private const int cycle = 0;
 
@@ -32,8 +32,8 @@ namespace TarotExplorer.Utils.Inputs
         {
             // Previous state must be saved before polling, or the press test compares a state with
             // itself.
-            lastKeyState[playerIndex] = currentKeyState[playerIndex];
-            currentKeyState[playerIndex] = GamePad.GetState((PlayerIndex)playerIndex);
+            lastState[playerIndex] = currentState[playerIndex];
+            currentState[playerIndex] = GamePad.GetState((PlayerIndex)playerIndex);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace TarotExplorer.Utils.Inputs
           
             // True only on the single update where the button goes from up to down; holding it
             // does not repeat.
-            Boolean pressed = (lastKeyState[playerIndex].IsButtonUp(button) && currentKeyState[playerIndex].IsButtonDown(button));
+            Boolean pressed = (lastState[playerIndex].IsButtonUp(button) && currentState[playerIndex].IsButtonDown(button));
 
             // Resets the shared timer on any press, though nothing shown reads it.
             if(pressed)
@@ -66,7 +66,7 @@ namespace TarotExplorer.Utils.Inputs
 
         public static bool IsButtonDown(Buttons button, int playerIndex)
         {
-           return currentKeyState[playerIndex].IsButtonDown(button);
+           return currentState[playerIndex].IsButtonDown(button);
             
         }
         public static bool IsButtonDown(Buttons button)
@@ -79,7 +79,7 @@ namespace TarotExplorer.Utils.Inputs
 
         public static bool IsButtonUp(Buttons button, int playerIndex)
         {
-            return currentKeyState[playerIndex].IsButtonUp(button);
+            return currentState[playerIndex].IsButtonUp(button);
         }
 
         public static bool IsButtonUp(Buttons button)
