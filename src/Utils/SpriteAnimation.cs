@@ -37,7 +37,7 @@ namespace TarotExplorer.Utils
         /// <param name="position">Position to draw the animation at</param>
         public void Draw(SpriteBatch spriteBatch, Point position)
         {
-            // CurrentFrame is never negative in the shown code, so this check always passes.
+            // CurrentFrame is never negative, so this check always passes.
             if (CurrentFrame > -1)
             {
                 (GetFrame(CurrentFrame) as SpriteFrame).Draw(spriteBatch, position);

@@ -17,7 +17,7 @@ namespace TarotExplorer.Entities.Displays
             base.LoadContent(content);
 
             // Background is loaded after the base content, so it replaces whatever the base class
-            // set; 493x318 is the sprite's size.
+            // set; 493, 318 is the sprite's centre, which is drawn at the window's position.
             this.background = new Sprite(content.Load<Texture2D>("graphics/popup_really_quit"), new Point(493, 318));
         }
 

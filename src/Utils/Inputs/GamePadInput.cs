@@ -46,7 +46,7 @@ namespace TarotExplorer.Utils.Inputs
             // does not repeat.
             Boolean pressed = (lastState[playerIndex].IsButtonUp(button) && currentState[playerIndex].IsButtonDown(button));
 
-            // Resets the shared timer on any press, though nothing shown reads it.
+            // Resets the shared timer on any press, though nothing reads it.
             if(pressed)
                 elapsedTimeFromCycle = 0;
 
